@@ -301,10 +301,10 @@ public class Manager : MonoBehaviour {
             float t = Mathf.PingPong(Time.time, 100) / 100;
             GetMaterialForCar(activeObject.transform.name).SetColor("_Color", Color.Lerp(GetMaterialForCar(activeObject.transform.name).color, colorChanged, t));
         }
-        else
+        if (isColorChanged)
         {
-            // The fade stops only when the single looked-up material matches the target under
-            // Unity's approximate Color equality. Truck materials are not checked here.
+            // After each fade step: the fade stops only when the single looked-up material matches
+            // the target under Unity's approximate Color equality. Truck materials are not checked here.
             if(CanColor(activeObject.transform.name) && colorChanged == GetMaterialForCar(activeObject.transform.name).color )
             isColorChanged = false;
         }
