@@ -12,6 +12,7 @@ public class ShowroomScene
 {
     public const int FramesAfterCommand = 5;
     public readonly Manager manager;
+    public readonly Gdpr gdpr;
 
     public ShowroomScene()
     {
@@ -35,13 +36,18 @@ public class ShowroomScene
         manager.upWeeelsImage = new GameObject("upWeeelsImage");
         manager.colorsPane = new GameObject("colorsPane");
         manager.levels = Panel("levels");
+        gdpr = new GameObject("Gdpr").AddComponent<Gdpr>();
+        gdpr.personalizedToggle = new GameObject("personalizedToggle").AddComponent<Toggle>();
+        gdpr.privacyButton = new GameObject("privacyButton");
+        gdpr.panelForGdpr = new GameObject("panelForGdpr");
+        gdpr.panelForGdpr.SetActive(false);
         EngineLoop.Run(FramesAfterCommand * EngineLoop.FrameStep);
     }
 
     public GameObject ShownCar => manager.objects.First(car => car.activeSelf);
 
-    // A button by name, with its number where it takes one, or "wait S"; false when no script has
-    // that button.
+    // A button by name, with its number where it takes one, "toggle" (a click on the consent
+    // toggle) or "wait S"; false when no script has that button.
     public bool Command(string line)
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -50,6 +56,11 @@ public class ShowroomScene
         if (words[0] == "wait")
         {
             EngineLoop.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+            return true;
+        }
+        if (words[0] == "toggle")
+        {
+            gdpr.personalizedToggle.isOn = !gdpr.personalizedToggle.isOn;
             return true;
         }
         MonoBehaviour script = EngineLoop.Objects.Select(o => o.GetComponent<MonoBehaviour>())
@@ -91,7 +102,8 @@ public class ShowroomScene
                 + $"suspension front {wheels.First(w => w.name == "FL").suspensionDistance:F2}, rear {wheels.First(w => w.name == "RL").suspensionDistance:F2}",
             $"low beam {controller.lowBeamHeadLightsOn}, high beam {controller.highBeamHeadLightsOn}, indicators {controller.indicatorsOn}; "
                 + $"spotlight {manager.lightSpot.spotAngle:F0} degrees, intensity {manager.lightSpot.intensity:F2}",
-            $"saved: car {PlayerPrefs.GetInt("car", -1)}, rim {PlayerPrefs.GetInt("rim", -1)}",
+            $"saved: car {PlayerPrefs.GetInt("car", -1)}, rim {PlayerPrefs.GetInt("rim", -1)}, gdpr {PlayerPrefs.GetInt("gdpr", -1)}; "
+                + $"consent toggle {(gdpr.personalizedToggle.isOn ? "on" : "off")}, consent panel {Shown(gdpr.panelForGdpr)}, privacy button {Shown(gdpr.privacyButton)}",
         };
         string scene = SceneManager.requestedScene < 0 ? "" : Environment.NewLine
             + $"scene asked: {SceneManager.requestedScene}, LoadLevel.levelIndex {LoadLevel.levelIndex}, RCC_Demo.selectedCarIndex {RCC_Demo.selectedCarIndex}";
