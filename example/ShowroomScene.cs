@@ -47,7 +47,7 @@ public class ShowroomScene
     public GameObject ShownCar => manager.objects.First(car => car.activeSelf);
 
     // A button by name, with its number where it takes one, "toggle" (a click on the consent
-    // toggle) or "wait S"; false when no script has that button.
+    // toggle), "fire", "hit" or "wait S"; false when no script has that button.
     public bool Command(string line)
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -63,16 +63,40 @@ public class ShowroomScene
             gdpr.personalizedToggle.isOn = !gdpr.personalizedToggle.isOn;
             return true;
         }
-        MonoBehaviour script = EngineLoop.Objects.Select(o => o.GetComponent<MonoBehaviour>())
-            .FirstOrDefault(s => s != null && s.GetType().GetMethod(words[0], BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly) != null);
-        if (script == null)
-            return false;
-        int number;
-        int.TryParse(words.ElementAtOrDefault(1), out number);
-        script.gameObject.SendMessage(words[0], number);
+        if (words[0] == "fire")
+            Fire();
+        else if (words[0] == "hit")
+            foreach (GameObject bullet in Bullets().Where(o => o.GetComponent<BulletScript>() != null))
+                bullet.SendMessage("OnCollisionEnter", new Collision());
+        else
+        {
+            MonoBehaviour script = EngineLoop.Objects.Select(o => o.GetComponent<MonoBehaviour>())
+                .FirstOrDefault(s => s != null && s.GetType().GetMethod(words[0], BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly) != null);
+            if (script == null)
+                return false;
+            int number;
+            int.TryParse(words.ElementAtOrDefault(1), out number);
+            script.gameObject.SendMessage(words[0], number);
+        }
         EngineLoop.Run(FramesAfterCommand * EngineLoop.FrameStep);
         return true;
     }
+
+    // Puts a bullet into the scene as its prefab would: a parent with bulletParentDestroyer holding
+    // the bullet, switched on so that the bullet's OnEnable pushes it.
+    static void Fire()
+    {
+        GameObject parent = new GameObject("bullet parent");
+        parent.SetActive(false);
+        parent.AddComponent<bulletParentDestroyer>();
+        GameObject bullet = Child(parent, "bullet");
+        bullet.AddComponent<Rigidbody>();
+        bullet.AddComponent<BulletScript>();
+        parent.SetActive(true);
+    }
+
+    public static GameObject[] Bullets() => EngineLoop.Objects
+        .Where(o => o.GetComponent<BulletScript>() != null || o.GetComponent<bulletParentDestroyer>() != null).ToArray();
 
     // Scene 1, the loader, as the editor holds it: one object with LoadLevel.
     public static void LoadLoaderScene()
@@ -88,6 +112,7 @@ public class ShowroomScene
         Material[] body = manager.car_materials, rims = manager.car_rims_materials;
         RCC_CarControllerV3 controller = car.GetComponent<RCC_CarControllerV3>();
         WheelCollider[] wheels = car.transform.GetComponentsInChildren<WheelCollider>();
+        string bullets = string.Join(", ", Bullets().Select(o => o.name + (o.GetComponent<Rigidbody>() == null ? "" : " moving " + o.GetComponent<Rigidbody>().velocity)));
         string[] lines =
         {
             $"car {Array.IndexOf(manager.objects, car)} {car.name}, camera at {Camera.main.transform.localPosition}",
@@ -104,6 +129,7 @@ public class ShowroomScene
                 + $"spotlight {manager.lightSpot.spotAngle:F0} degrees, intensity {manager.lightSpot.intensity:F2}",
             $"saved: car {PlayerPrefs.GetInt("car", -1)}, rim {PlayerPrefs.GetInt("rim", -1)}, gdpr {PlayerPrefs.GetInt("gdpr", -1)}; "
                 + $"consent toggle {(gdpr.personalizedToggle.isOn ? "on" : "off")}, consent panel {Shown(gdpr.panelForGdpr)}, privacy button {Shown(gdpr.privacyButton)}",
+            "bullets: " + (bullets == "" ? "none" : bullets),
         };
         string scene = SceneManager.requestedScene < 0 ? "" : Environment.NewLine
             + $"scene asked: {SceneManager.requestedScene}, LoadLevel.levelIndex {LoadLevel.levelIndex}, RCC_Demo.selectedCarIndex {RCC_Demo.selectedCarIndex}";
