@@ -117,10 +117,10 @@ public class ShowroomScene
         {
             $"car {Array.IndexOf(manager.objects, car)} {car.name}, camera at {Camera.main.transform.localPosition}",
             $"shown: colorsPane {Shown(manager.colorsPane)}, hideUIGameObject {Shown(manager.hideUIGameObject)}, doorsControlImage {Shown(manager.doorsControlImage)} "
-                + $"(buttons {Shown(manager.doorsControlImage.transform.GetChild(0).gameObject)} {Shown(manager.doorsControlImage.transform.GetChild(1).gameObject)} "
-                + $"{Shown(manager.doorsControlImage.transform.GetChild(2).gameObject)}), upWeeelsImage {Shown(manager.upWeeelsImage)}",
-            $"panels: chassis {Alpha(manager.colorChassis)} outline #{ColorUtility.ToHtmlStringRGB(manager.colorChassisText.GetComponent<Outline>().effectColor)}, "
-                + $"wheels {Alpha(manager.colorWheels)} outline #{ColorUtility.ToHtmlStringRGB(manager.colorWheelsText.GetComponent<Outline>().effectColor)}, levels {Alpha(manager.levels)}",
+                + $"(buttons {string.Join(" ", Enumerable.Range(0, 3).Select(i => Shown(manager.doorsControlImage.transform.GetChild(i).gameObject)))}), "
+                + $"upWeeelsImage {Shown(manager.upWeeelsImage)}",
+            $"panels: chassis {Alpha(manager.colorChassis)} outline {Outlined(manager.colorChassisText)}, "
+                + $"wheels {Alpha(manager.colorWheels)} outline {Outlined(manager.colorWheelsText)}, levels {Alpha(manager.levels)}",
             "body " + Colours(car.name.Contains("Truck") ? new[] { body[4], body[5], body[6] } : new[] { manager.GetMaterialForCar(car.name) })
                 + ", rims " + Colours(car.name.Contains("Truck") ? new[] { rims[4], rims[5] } : car.name.Contains("atv") ? new[] { rims[6], rims[7] } : new[] { manager.GetMaterialForCarRim(car.name) }),
             $"doors {(CloseDoorC.open ? "open" : "shut")}, door angle {car.transform.GetComponentsInChildren<CloseDoorC>()[0].transform.localEulerAngles.y:F1}; "
@@ -138,6 +138,7 @@ public class ShowroomScene
 
     static string Shown(GameObject go) => go.activeSelf ? "shown" : "hidden";
     static string Alpha(GameObject panel) => panel.GetComponent<CanvasGroup>().alpha.ToString("F2");
+    static string Outlined(Text label) => "#" + ColorUtility.ToHtmlStringRGB(label.GetComponent<Outline>().effectColor);
     static string Colours(Material[] materials) => string.Join(" ", materials.Select(m => m == null ? "-" : "#" + ColorUtility.ToHtmlStringRGB(m.color)));
 
     static GameObject Child(GameObject parent, string name)
