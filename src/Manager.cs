@@ -77,9 +77,8 @@ public class Manager : MonoBehaviour {
             PlayerPrefs.SetInt("car", 8);
         }
 
-        // The fallback for "rim" is 0, so a missing key stays 0. Only an explicitly stored -1 is
-        // replaced with 10.
-        if (PlayerPrefs.GetInt("rim", 0) == -1)
+        // A missing "rim" key defaults to 10 the same way.
+        if (PlayerPrefs.GetInt("rim", -1) == -1)
         {
             PlayerPrefs.SetInt("rim", 10);
         }
@@ -296,7 +295,7 @@ public class Manager : MonoBehaviour {
             car_materials[6].SetColor("_Color", Color.Lerp(car_materials[6].color, colorChanged, t));
         }
         else
-        if (isColorChanged && CanColor(activeObject.transform.name))
+        if (isColorChanged && CanColor(activeObject.transform.name) && GetMaterialForCar(activeObject.transform.name) != null)
         {
             float t = Mathf.PingPong(Time.time, 100) / 100;
             GetMaterialForCar(activeObject.transform.name).SetColor("_Color", Color.Lerp(GetMaterialForCar(activeObject.transform.name).color, colorChanged, t));
@@ -305,7 +304,7 @@ public class Manager : MonoBehaviour {
         {
             // After each fade step: the fade stops only when the single looked-up material matches
             // the target under Unity's approximate Color equality. Truck materials are not checked here.
-            if(CanColor(activeObject.transform.name) && colorChanged == GetMaterialForCar(activeObject.transform.name).color )
+            if(CanColor(activeObject.transform.name) && GetMaterialForCar(activeObject.transform.name) != null && colorChanged == GetMaterialForCar(activeObject.transform.name).color )
             isColorChanged = false;
         }
 
@@ -391,18 +390,16 @@ public class Manager : MonoBehaviour {
                 Color col;
                 col = new Color();
                 ColorUtility.TryParseHtmlString("#042200FF", out col);
-                // For Trucks, rim indices 9 and 10 start the body fade through colorChanged
-                // instead of recoloring the rims.
-                colorChanged = col;
-                isColorChanged = true;
+                car_rims_materials[5].color = col;
+                car_rims_materials[4].color = col;
             }
             if (index == 10)
             {
                 Color col;
                 col = new Color();
                 ColorUtility.TryParseHtmlString("#383838FF", out col);
-                colorChanged = col;
-                isColorChanged = true;
+                car_rims_materials[5].color = col;
+                car_rims_materials[4].color = col;
             }
         }
         else if (activeObject.transform.name.Contains("atv"))
@@ -485,10 +482,10 @@ public class Manager : MonoBehaviour {
                 car_rims_materials[7].color = col;
             }
         }
-        else
+        else if (GetMaterialForCarRim(activeObject.transform.name) != null)
         {
-            // GetMaterialForCarRim returns null for unmatched names, so cars outside its list must
-            // not reach this branch.
+            // GetMaterialForCarRim returns null for unmatched names, so cars outside its list skip
+            // this branch.
             if (index == 0)
             {
                 GetMaterialForCarRim(activeObject.transform.name).color = Color.blue;
@@ -1042,8 +1039,8 @@ public class Manager : MonoBehaviour {
     }
 
     /// <summary>
-    /// This is a substring test on the object name, so "Sport" also matches "SportL". Every name
-    /// accepted here should resolve in GetMaterialForCar, or Update will use a null material.
+    /// This is a substring test on the object name, so "Sport" also matches "SportL". A name
+    /// accepted here that GetMaterialForCar does not resolve, such as Maz or PBR, is not repainted.
     /// </summary>
     public bool CanColor(string stri)
     {

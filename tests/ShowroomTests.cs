@@ -16,7 +16,7 @@ public class ShowroomTests : SceneTest
         Assert.False(CloseDoorC.open);
         Assert.Equal(8, PlayerPrefs.GetInt("car"));
         Assert.Equal(Html("#630000FF"), m.colorChanged);
-        Assert.Equal(Color.blue, m.car_rims_materials[0].color);
+        Assert.Equal(Html("#383838FF"), m.car_rims_materials[0].color);
         Assert.True(m.colorsPane.activeSelf);
         Assert.False(m.doorsControlImage.transform.GetChild(0).gameObject.activeSelf);
 
@@ -114,8 +114,8 @@ public class ShowroomTests : SceneTest
         Assert.Equal(Color.black, m.car_rims_materials[4].color);
         Assert.Equal(Color.black, m.car_rims_materials[5].color);
         Run(scene, "carRimColor 9");
-        Assert.Equal(Html("#042200FF"), m.colorChanged);
-        Assert.Equal(Color.black, m.car_rims_materials[4].color);
+        Assert.Equal(Html("#042200FF"), m.car_rims_materials[4].color);
+        Assert.Equal(Html("#042200FF"), m.car_rims_materials[5].color);
         Run(scene, "Next", "carRimColor 1");
         Assert.Same(m.car_materials[7], m.GetMaterialForCar("Police_VAN"));
         Assert.Equal(Color.green, m.car_rims_materials[3].color);
@@ -124,6 +124,9 @@ public class ShowroomTests : SceneTest
         Assert.Equal(Color.yellow, m.car_rims_materials[7].color);
         Assert.Same(m.car_materials[8], m.GetMaterialForCar("LamboMotor_last"));
         Assert.Null(m.GetMaterialForCar("atv"));
+        // A paintable name without materials of its own is left as it is.
+        scene.ShownCar.name = "Maz";
+        Run(scene, "carColor 2", "carRimColor 2", "wait 1");
     }
 
     [Fact]
