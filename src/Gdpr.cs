@@ -100,6 +100,7 @@ public class Gdpr : MonoBehaviour {
             Debug.Log("WWW Error: " + www.error);
 
         }
+        www.Dispose();
  
 
     }

@@ -50,7 +50,7 @@ namespace UnityEngine
     }
 
     // A real HTTP GET, done within the constructor so that a run repeats frame for frame.
-    public class WWW
+    public class WWW : IDisposable
     {
         public WWW(string url)
         {
@@ -67,6 +67,11 @@ namespace UnityEngine
 
         public string text { get; }
         public string error { get; }
+
+        // The request is over when the constructor returns, so there is nothing left to release.
+        public void Dispose()
+        {
+        }
     }
 
     public static class Debug
