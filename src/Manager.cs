@@ -353,10 +353,6 @@ public class Manager : MonoBehaviour {
             if (index == 5)
             {
                 Color col;
-                col = new Color();
-                // If parsing fails, col keeps whatever TryParseHtmlString leaves in it, not the
-                // value assigned above.
-                ColorUtility.TryParseHtmlString("#B98600FF", out col);
                 ColorUtility.TryParseHtmlString("#B98600FF", out col);
                 car_rims_materials[5].color = col;
                 car_rims_materials[4].color = col;
@@ -364,7 +360,6 @@ public class Manager : MonoBehaviour {
             if (index == 6)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#FFAE00FF", out col);
                 car_rims_materials[5].color = col;
                 car_rims_materials[4].color = col;
@@ -372,7 +367,6 @@ public class Manager : MonoBehaviour {
             if (index == 7)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#00FFF4FF", out col);
                 car_rims_materials[5].color = col;
                 car_rims_materials[4].color = col;
@@ -380,7 +374,6 @@ public class Manager : MonoBehaviour {
             if (index == 8)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#F400D9FF", out col);
                 car_rims_materials[5].color = col;
                 car_rims_materials[4].color = col;
@@ -388,7 +381,6 @@ public class Manager : MonoBehaviour {
             if (index == 9)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#042200FF", out col);
                 car_rims_materials[5].color = col;
                 car_rims_materials[4].color = col;
@@ -396,7 +388,6 @@ public class Manager : MonoBehaviour {
             if (index == 10)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#383838FF", out col);
                 car_rims_materials[5].color = col;
                 car_rims_materials[4].color = col;
@@ -435,8 +426,6 @@ public class Manager : MonoBehaviour {
             if (index == 5)
             {
                 Color col;
-                col = new Color();
-                ColorUtility.TryParseHtmlString("#B98600FF", out col);
                 ColorUtility.TryParseHtmlString("#B98600FF", out col);
                 car_rims_materials[6].color = col;
                 car_rims_materials[7].color = col;
@@ -444,7 +433,6 @@ public class Manager : MonoBehaviour {
             if (index == 6)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#FFAE00FF", out col);
                 car_rims_materials[6].color = col;
                 car_rims_materials[7].color = col;
@@ -452,7 +440,6 @@ public class Manager : MonoBehaviour {
             if (index == 7)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#00FFF4FF", out col);
                 car_rims_materials[6].color = col;
                 car_rims_materials[7].color = col;
@@ -460,7 +447,6 @@ public class Manager : MonoBehaviour {
             if (index == 8)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#F400D9FF", out col);
                 car_rims_materials[6].color = col;
                 car_rims_materials[7].color = col;
@@ -468,7 +454,6 @@ public class Manager : MonoBehaviour {
             if (index == 9)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#042200FF", out col);
                 car_rims_materials[6].color = col;
                 car_rims_materials[7].color = col;
@@ -476,7 +461,6 @@ public class Manager : MonoBehaviour {
             if (index == 10)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#383838FF", out col);
                 car_rims_materials[6].color = col;
                 car_rims_materials[7].color = col;
@@ -512,43 +496,36 @@ public class Manager : MonoBehaviour {
             if (index == 5)
             {
                 Color col;
-                col = new Color();
-                ColorUtility.TryParseHtmlString("#B98600FF", out col);
                 ColorUtility.TryParseHtmlString("#B98600FF", out col);
                 GetMaterialForCarRim(activeObject.transform.name).color = col;
             }
             if (index == 6)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#FFAE00FF", out col);
                 GetMaterialForCarRim(activeObject.transform.name).color = col;
             }
             if (index == 7)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#00FFF4FF", out col);
                 GetMaterialForCarRim(activeObject.transform.name).color = col;
             }
             if (index == 8)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#F400D9FF", out col);
                 GetMaterialForCarRim(activeObject.transform.name).color = col;
             }
             if (index == 9)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#042200FF", out col);
                 GetMaterialForCarRim(activeObject.transform.name).color = col;
             }
             if (index == 10)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#383838FF", out col);
                 GetMaterialForCarRim(activeObject.transform.name).color = col;
             }
@@ -574,7 +551,6 @@ public class Manager : MonoBehaviour {
             if (index == 1)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#744F00FF", out col);
                 colorChanged = col;
                 isColorChanged = true;
@@ -582,7 +558,6 @@ public class Manager : MonoBehaviour {
             if (index == 2)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#5C6200FF", out col);
                 colorChanged = col;
                 isColorChanged = true;
@@ -590,7 +565,6 @@ public class Manager : MonoBehaviour {
             if (index == 3)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#FFAE00FF", out col);
                 colorChanged = col;
                 isColorChanged = true;
@@ -604,7 +578,6 @@ public class Manager : MonoBehaviour {
             if (index == 5)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#00635FFF", out col);
                 colorChanged = col;
                 isColorChanged = true;
@@ -612,7 +585,6 @@ public class Manager : MonoBehaviour {
             if (index == 6)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#4B0043FF", out col);
                 colorChanged = col;
                 isColorChanged = true;
@@ -620,7 +592,6 @@ public class Manager : MonoBehaviour {
             if (index == 7)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#006D0EFF", out col);
                 colorChanged = col;
                 isColorChanged = true;
@@ -628,7 +599,6 @@ public class Manager : MonoBehaviour {
             if (index == 8)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#630000FF", out col);
                 colorChanged = col;
                 isColorChanged = true;
@@ -636,7 +606,6 @@ public class Manager : MonoBehaviour {
             if (index == 9)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#042200FF", out col);
                 colorChanged = col;
                 isColorChanged = true;
@@ -644,7 +613,6 @@ public class Manager : MonoBehaviour {
             if (index == 10)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#383838FF", out col);
                 colorChanged = col;
                 isColorChanged = true;
@@ -661,7 +629,6 @@ public class Manager : MonoBehaviour {
             if (index == 1)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#744F00FF", out col);
                 colorChanged = col;
                 isColorChanged = true;
@@ -669,7 +636,6 @@ public class Manager : MonoBehaviour {
             if (index == 2)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#5C6200FF", out col);
                 colorChanged = col;
                 isColorChanged = true;
@@ -677,7 +643,6 @@ public class Manager : MonoBehaviour {
             if (index == 3)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#FFAE00FF", out col);
                 colorChanged = col;
                 isColorChanged = true;
@@ -691,7 +656,6 @@ public class Manager : MonoBehaviour {
             if (index == 5)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#00635FFF", out col);
                 colorChanged = col;
                 isColorChanged = true;
@@ -699,7 +663,6 @@ public class Manager : MonoBehaviour {
             if (index == 6)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#4B0043FF", out col);
                 colorChanged = col;
                 isColorChanged = true;
@@ -707,7 +670,6 @@ public class Manager : MonoBehaviour {
             if (index == 7)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#006D0EFF", out col);
                 colorChanged = col;
                 isColorChanged = true;
@@ -715,7 +677,6 @@ public class Manager : MonoBehaviour {
             if (index == 8)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#630000FF", out col);
                 colorChanged = col;
                 isColorChanged = true;
@@ -723,7 +684,6 @@ public class Manager : MonoBehaviour {
             if (index == 9)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#042200FF", out col);
                 colorChanged = col;
                 isColorChanged = true;
@@ -731,7 +691,6 @@ public class Manager : MonoBehaviour {
             if (index == 10)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#383838FF", out col);
                 colorChanged = col;
                 isColorChanged = true;
@@ -748,7 +707,6 @@ public class Manager : MonoBehaviour {
             if (index == 1)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#744F00FF", out col);
                 colorChanged = col;
                 isColorChanged = true;
@@ -756,7 +714,6 @@ public class Manager : MonoBehaviour {
             if (index == 2)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#5C6200FF", out col);
                 colorChanged = col;
                 isColorChanged = true;
@@ -764,7 +721,6 @@ public class Manager : MonoBehaviour {
             if (index == 3)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#FFAE00FF", out col);
                 colorChanged = col;
                 isColorChanged = true;
@@ -777,7 +733,6 @@ public class Manager : MonoBehaviour {
             if (index == 5)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#00635FFF", out col);
                 colorChanged = col;
                 isColorChanged = true;
@@ -785,7 +740,6 @@ public class Manager : MonoBehaviour {
             if (index == 6)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#4B0043FF", out col);
                 colorChanged = col;
                 isColorChanged = true;
@@ -793,7 +747,6 @@ public class Manager : MonoBehaviour {
             if (index == 7)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#006D0EFF", out col);
                 colorChanged = col;
                 isColorChanged = true;
@@ -801,7 +754,6 @@ public class Manager : MonoBehaviour {
             if (index == 8)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#630000FF", out col);
                 colorChanged = col;
                 isColorChanged = true;
@@ -809,7 +761,6 @@ public class Manager : MonoBehaviour {
             if (index == 9)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#042200FF", out col);
                 colorChanged = col;
                 isColorChanged = true;
@@ -817,7 +768,6 @@ public class Manager : MonoBehaviour {
             if (index == 10)
             {
                 Color col;
-                col = new Color();
                 ColorUtility.TryParseHtmlString("#383838FF", out col);
                 colorChanged = col;
                 isColorChanged = true;
