@@ -780,50 +780,50 @@ public class Manager : MonoBehaviour {
     /// "Lambo", or it would get slot 0. Unmatched names return null, which callers only guard
     /// through CanColor.
     /// </summary>
-    public Material GetMaterialForCar(string str)
+    public Material GetMaterialForCar(string carName)
     {
-        if (str.Contains("LamboMotor_last"))
+        if (carName.Contains("LamboMotor_last"))
         {
             return car_materials[8];
         }
 
-        if (str.Contains("Lambo"))
+        if (carName.Contains("Lambo"))
         {
             return car_materials[0];
         }
 
-        if (str.Contains("SportL"))
+        if (carName.Contains("SportL"))
         {
             return car_materials[1];
         }
 
 
-        if (str.Contains("Muscle"))
+        if (carName.Contains("Muscle"))
         {
             return car_materials[2];
         }
 
-        if (str.Contains("ICC"))
+        if (carName.Contains("ICC"))
         {
             return car_materials[5];
         }
 
-        if (str.Contains("Motor1"))
+        if (carName.Contains("Motor1"))
         {
             return car_materials[6];
         }
 
-        if (str.Contains("Motor2"))
+        if (carName.Contains("Motor2"))
         {
             return car_materials[7];
         }
 
-        if (str.Contains("Model_1"))
+        if (carName.Contains("Model_1"))
         {
             return car_materials[3];
         }
 
-        if (str.Contains("_VAN"))
+        if (carName.Contains("_VAN"))
         {
             return car_materials[7];
         }
@@ -850,46 +850,46 @@ public class Manager : MonoBehaviour {
     /// <summary>
     /// The substring order matters here as well; the first match wins. Unmatched names return null.
     /// </summary>
-    public Material GetMaterialForCarRim(string str)
+    public Material GetMaterialForCarRim(string carName)
     {
-        if (str.Contains("Lambo"))
+        if (carName.Contains("Lambo"))
         {
             return car_rims_materials[0];
         }
 
-        if (str.Contains("SportL"))
+        if (carName.Contains("SportL"))
         {
             return car_rims_materials[1];
         }
 
 
-        if (str.Contains("Muscle"))
+        if (carName.Contains("Muscle"))
         {
             return car_rims_materials[0];
         }
 
-        if (str.Contains("Muscle"))
+        if (carName.Contains("Muscle"))
         {
             return car_rims_materials[5];
         }
 
-        if (str.Contains("Motor1"))
+        if (carName.Contains("Motor1"))
         {
             return car_rims_materials[6];
         }
 
-        if (str.Contains("Motor2"))
+        if (carName.Contains("Motor2"))
         {
             return car_rims_materials[7];
         }
 
-        if (str.Contains("Model_1"))
+        if (carName.Contains("Model_1"))
         {
             return car_rims_materials[3];
         }
 
 
-        if (str.Contains("_VAN"))
+        if (carName.Contains("_VAN"))
         {
             return car_rims_materials[3];
         }
@@ -992,10 +992,10 @@ public class Manager : MonoBehaviour {
     /// This is a substring test on the object name, so "Sport" also matches "SportL". A name
     /// accepted here that GetMaterialForCar does not resolve, such as Maz or PBR, is not repainted.
     /// </summary>
-    public bool CanColor(string stri)
+    public bool CanColor(string carName)
     {
-        if (stri.Contains("Muscle") || stri.Contains("Maz") || stri.Contains("Lambo") || stri.Contains("PBR")
-            || stri.Contains("Sport") || stri.Contains("Truck") || stri.Contains("Model_1") || stri.Contains("VAN"))
+        if (carName.Contains("Muscle") || carName.Contains("Maz") || carName.Contains("Lambo") || carName.Contains("PBR")
+            || carName.Contains("Sport") || carName.Contains("Truck") || carName.Contains("Model_1") || carName.Contains("VAN"))
         {
             return true;
         }
